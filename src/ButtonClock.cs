@@ -1,0 +1,36 @@
+/*
+ * Plays the clock sound whenever the Button on this object is clicked. OnClick is wired in Start
+ * and removed in OnDestroy, so the listener does not outlive the component.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ButtonClock : MonoBehaviour
+{
+    // Start is called before the first frame update
+    void Start()
+    {
+        // ボタンのクリックイベントにOnClickメソッドを登録する
+        gameObject.GetComponent<Button>().onClick.AddListener(OnClick);
+    }
+
+    /// <summary>
+    /// インスタンス破棄時にリスナー登録解除を行い参照切れを防ぐ
+    /// </summary>
+    private void OnDestroy()
+    {
+        Button btn = gameObject.GetComponent<Button>();
+        if (btn != null)
+        {
+            btn.onClick.RemoveListener(OnClick);
+        }
+    }
+
+    /// <summary>
+    /// クリック時に呼ばれるメソッド
+    /// </summary>
+    public void OnClick()
+    {
+        SoundManager.PlaySound(SoundManager.Sound_Clock);
+    }
+}
