@@ -205,7 +205,8 @@ public class GameManager : MonoBehaviour
         Start,      // ゲーム開始
         Pause,      // ポーズ中
         Complete,   // 完成時
-        RePlay      // リプレイ中
+        RePlay,     // リプレイ中
+        Title       // タイトル表示中
     }
 
     // 経過時間と歩数のカウント
