@@ -371,6 +371,12 @@ public class GameManager : MonoBehaviour
             if (_btnReplay != null) _btnReplay.SetActive(false);
             if (_btnReplayStop != null) _btnReplayStop.SetActive(false);
         }
+        else
+        {
+            // The other states write the texts without the cache, so it is cleared while they last
+            // and a new puzzle writes 00:00 and 0 again.
+            _lastTimeText = _lastStepText = string.Empty;
+        }
         
         // ゲーム開始中の処理
         if (gameStatus == GameStatus.Start)
