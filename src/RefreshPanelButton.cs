@@ -1,6 +1,8 @@
 /*
  * Hooks up the refresh dialog's OK and Cancel buttons in Start and removes those listeners when
- * the object is destroyed. Cancel closes this panel and plays the open/close sound.
+ * the object is destroyed. OK closes this panel and starts a new puzzle on a fresh shuffle, as
+ * ButtonComplete does. Cancel closes this panel, plays the open/close sound and gives back the
+ * status that ButtonLogOut kept when it opened the dialog.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -39,6 +41,12 @@ public class RefreshPanelButton : MonoBehaviour
 
     void RefreshOkButton_OnClick()
     {
+        ObjectLerpOpen.LeapOpen(gameObject, false);
+        CommonData.IsDispUI = false;
+        // 新しい問題を作る
+        GameManager.gameStatus = GameManager.GameStatus.Wait;
+        GameManager.InitGame(GameManager.panelSize);
+        SoundManager.PlaySound(SoundManager.Sound_PanelChange);
     }
 
     void RefreshCancelButton_OnClick()
@@ -46,6 +54,8 @@ public class RefreshPanelButton : MonoBehaviour
         // Passing false closes the panel, which is the same call the quit panel's cancel path
         // makes.
         ObjectLerpOpen.LeapOpen(gameObject, false);
+        CommonData.IsDispUI = false;
         SoundManager.PlaySound(SoundManager.Sound_OpenClose);
+        GameManager.gameStatus = GameManager.gameLastStatus;
     }
 }
