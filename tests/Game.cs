@@ -125,6 +125,20 @@ static class Game
         return info[gap.x, gap.y].ToString();
     }
 
+    /// <summary>
+    /// From a nearly solved board: a tile above or below the gap slides in and back, then the last
+    /// tap solves it; three logged steps to replay. Returns the board the game started from.
+    /// </summary>
+    public static int[,] CompleteInThreeTaps()
+    {
+        string last = NearlySolved();
+        int[,] start = Board();
+        Vector2Int gap = Gap();
+        string other = At(gap.x, gap.y > 0 ? gap.y - 1 : gap.y + 1);
+        Run("click " + other, "wait 0.2", "click " + other, "wait 0.2", "click " + last, "wait 0.2");
+        return start;
+    }
+
     /// <summary>The line of a UI object on the screen, or null when it isn't shown.</summary>
     public static string Line(string show, string name) =>
         show.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l == name || l.StartsWith(name + " "));

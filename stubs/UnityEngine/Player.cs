@@ -242,12 +242,12 @@ namespace UnityEngine
         {
             if (!o.activeSelf || o.transform.localScale.x == 0f || o.transform.localScale.y == 0f) return;
             string line = indent + o.name;
+            string[] text = (o.GetComponent<TMP_Text>()?.text ?? "").TrimEnd('\r', '\n').Split('\n');
+            if (text.Length == 1 && text[0] != "") line += " \"" + text[0].TrimEnd('\r') + "\"";
             Image image = o.GetComponent<Image>();
             if (image != null) line += (image.sprite != null ? " sprite " + image.sprite.name : "") + " colour " + (Color32)image.color;
             CanvasRenderer canvasRenderer = o.GetComponent<CanvasRenderer>();
             if (canvasRenderer != null) line += " alpha " + canvasRenderer.GetAlpha().ToString("0.00", CultureInfo.InvariantCulture);
-            string[] text = (o.GetComponent<TMP_Text>()?.text ?? "").TrimEnd('\r', '\n').Split('\n');
-            if (text.Length == 1 && text[0] != "") line += " \"" + text[0].TrimEnd('\r') + "\"";
             Out.WriteLine(line);
             if (text.Length > 1)
             {
