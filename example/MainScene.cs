@@ -8,6 +8,7 @@
  * Animation clips, sounds and sprites are blank placeholders with a name.
  */
 using System;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -258,19 +259,13 @@ public static class MainScene
 
     static GameObject Child(GameObject parent, string name, params Type[] components)
     {
-        var gameObject = new GameObject(name);
+        var gameObject = new GameObject(name, components);
         gameObject.transform.SetParent(parent?.transform, false);
-        foreach (Type type in components) gameObject.AddComponent(type);
         return gameObject;
     }
 
-    static GameObject Ui(GameObject parent, string name, params Type[] components)
-    {
-        var gameObject = new GameObject(name, typeof(RectTransform));
-        gameObject.transform.SetParent(parent?.transform, false);
-        foreach (Type type in components) gameObject.AddComponent(type);
-        return gameObject;
-    }
+    static GameObject Ui(GameObject parent, string name, params Type[] components) =>
+        Child(parent, name, components.Prepend(typeof(RectTransform)).ToArray());
 
     static void Set(object component, string field, object value)
     {

@@ -129,7 +129,7 @@ namespace UnityEngine
 
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 
-        public Component AddComponent(Type type)
+        internal Component AddComponent(Type type)
         {
             var component = (Component)Activator.CreateInstance(type, true);
             Attach(component);
