@@ -19,7 +19,8 @@ static class Game
 {
     static StringWriter screen;
 
-    public static string NewSaveFile() => Path.Combine(Path.GetTempPath(), "puzzle-test-" + Guid.NewGuid() + ".json");
+    /// <summary>A save file of the test's own, beside the test build.</summary>
+    public static string NewSaveFile() => Path.Combine(AppContext.BaseDirectory, "save-" + Guid.NewGuid() + ".json");
 
     /// <summary>Starts the game on the given save file (a new one by default), with saved keys added first.</summary>
     public static void Start(string saveFile = null, params (string key, string value)[] saved)
