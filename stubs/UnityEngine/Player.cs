@@ -221,14 +221,15 @@ namespace UnityEngine
             var tiles = GameObject.all.Where(o => o.activeInHierarchy && !o.transform.collapsed && !(o.transform is RectTransform))
                 .Select(o => (gameObject: o, sprite: o.GetComponent<SpriteRenderer>(), text: o.GetComponentInChildren<TMP_Text>()))
                 .Where(t => t.sprite != null && t.text != null).ToList();
-            var xs = tiles.Select(t => Math.Round(t.gameObject.transform.position.x, 2)).Distinct().OrderBy(x => x).ToList();
-            var ys = tiles.Select(t => Math.Round(t.gameObject.transform.position.y, 2)).Distinct().OrderByDescending(y => y).ToList();
+            var cells = tiles.GroupBy(t => (x: Math.Round(t.gameObject.transform.position.x, 2), y: Math.Round(t.gameObject.transform.position.y, 2)))
+                .ToDictionary(g => g.Key, g => g.First().text.text);
+            var xs = cells.Keys.Select(c => c.x).Distinct().OrderBy(x => x).ToList();
+            var ys = cells.Keys.Select(c => c.y).Distinct().OrderByDescending(y => y).ToList();
             Out.WriteLine($"board {xs.Count}x{ys.Count}, tiles {string.Join(" ", tiles.Select(t => ((Color32)t.sprite.color).ToString()).Distinct())}, "
                 + $"numbers {string.Join(" ", tiles.Select(t => ((Color32)t.text.color).ToString()).Distinct())}");
             foreach (double y in ys)
             {
-                Out.WriteLine(string.Concat(xs.Select(x => (tiles.Where(t => Math.Round(t.gameObject.transform.position.x, 2) == x
-                    && Math.Round(t.gameObject.transform.position.y, 2) == y).Select(t => t.text.text).FirstOrDefault() ?? ".").PadLeft(4))));
+                Out.WriteLine(string.Concat(xs.Select(x => (cells.TryGetValue((x, y), out string number) ? number : ".").PadLeft(4))));
             }
 
             foreach (GameObject root in GameObject.all.Where(o => o.transform.parent == null && o.transform is RectTransform).ToList())
