@@ -120,8 +120,9 @@ public class CompleteLog : MonoBehaviour
 
     internal static void DeleteLog(int panelsize, int panellayout)
     {
-        // Gathers every record for this size and layout so it can be removed. DispLogData clears
-        // and refills tmpBestLog afterwards.
+        // Gathers every record for this size and layout, and only those, so it can be removed.
+        // DispLogData clears and refills tmpBestLog afterwards.
+        tmpBestLog.Clear();
         tmpBestLog.AddRange(CompleteRecords
         .Where(x => x.PanelSize == panelsize)
         .Where(x => x.PanelLayout == panellayout));
