@@ -47,6 +47,7 @@ public class ButtonRePlay : MonoBehaviour
 
         // ステップ数のカウントを初期化する
         GameManager.StepCount = 0;
+        stepCounter = 0;
 
         // RePlay is set before InitGame; that is the status under which PanelManager.Initialize
         // keeps the current layout and step log instead of shuffling.
@@ -55,7 +56,8 @@ public class ButtonRePlay : MonoBehaviour
         // ゲームを初期化する
         GameManager.InitGame(GameManager.panelSize);
 
-        // ステップを動かす時間間隔（単位：秒）
+        // ステップを動かす時間間隔（単位：秒）。前回のリプレイの定期処理は止めてから登録する
+        CancelInvoke("MoveStepPanel");
         InvokeRepeating("MoveStepPanel", 0.5f, 0.3f);
     }
 

@@ -187,6 +187,11 @@ public class RuleTests
 
         Game.Run("click ButtonReplay", "wait 0.1");
         Assert.Equal(start, Game.Board());
+
+        // A replay stopped while paused and started again runs the whole log from the start.
+        Game.Run("click ButtonReplayPause", "click ButtonReplayStop", "click ButtonReplay", "click ButtonReplayPause", "wait 2");
+        Assert.Equal(GameManager.GameStatus.Complete, GameManager.gameStatus);
+        Assert.True(CompleteCheck.Complete());
     }
 
     [Fact]
