@@ -1,6 +1,7 @@
 /*
- * Starts a new puzzle on click: it switches the game to Wait, rebuilds the board through
- * GameManager.InitGame at the current size, then plays the panel move animation and a sound.
+ * Starts a new puzzle on click, except during a replay: it switches the game to Wait, rebuilds the
+ * board through GameManager.InitGame at the current size, then plays the panel move animation and
+ * a sound.
  */
 using UnityEngine;
 
@@ -18,6 +19,10 @@ public class ButtonComplete : MonoBehaviour
     public void OnClick()
     {
         Debug.Log("ButtonComplete_Click");
+
+        // リプレイ中は何もしない
+        if (GameManager.gameStatus == GameManager.GameStatus.RePlay) { return; }
+
         GameManager.gameStatus = GameManager.GameStatus.Wait;
 
         // ゲームを初期化する

@@ -222,7 +222,8 @@ public class JobTests
         Assert.NotNull(Game.Line(show, "ButtonReplayStop"));
         Assert.Null(Game.Line(show, "ButtonReplay"));
 
-        Game.Run("wait 2");
+        // New Game is refused while the replay runs.
+        Game.Run("click ButtonNewGame", "wait 2");
         Assert.Equal(GameManager.GameStatus.Complete, GameManager.gameStatus);
         Assert.Equal(3, GameManager.StepCount);
         Assert.True(CompleteCheck.Complete());
