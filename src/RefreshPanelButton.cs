@@ -1,8 +1,8 @@
 /*
  * Hooks up the refresh dialog's OK and Cancel buttons in Start and removes those listeners when
  * the object is destroyed. OK closes this panel and starts a new puzzle on a fresh shuffle, as
- * ButtonComplete does. Cancel closes this panel, plays the open/close sound and gives back the
- * status that ButtonLogOut kept when it opened the dialog.
+ * ButtonComplete does, and like it does nothing during a replay. Cancel closes this panel, plays
+ * the open/close sound and gives back the status that ButtonLogOut kept when it opened the dialog.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -41,6 +41,9 @@ public class RefreshPanelButton : MonoBehaviour
 
     void RefreshOkButton_OnClick()
     {
+        // リプレイ中は何もしない
+        if (GameManager.gameStatus == GameManager.GameStatus.RePlay) { return; }
+
         ObjectLerpOpen.LeapOpen(gameObject, false);
         CommonData.IsDispUI = false;
         // 新しい問題を作る

@@ -305,6 +305,12 @@ public class JobTests
         Assert.Equal(GameManager.GameStatus.Start, GameManager.gameStatus);
         Game.Run("click " + Game.Beside(), "wait 0.5");
         Assert.Equal(2, GameManager.StepCount);
+
+        // OK is refused while a replay started behind the open dialog runs.
+        Game.Start();
+        Game.CompleteInThreeTaps();
+        Game.Run("click ButtonRefresh", "wait 0.5", "click ButtonReplay", "click RefreshOK", "wait 2");
+        Assert.True(CompleteCheck.Complete());
     }
 
     [Fact]
