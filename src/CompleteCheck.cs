@@ -16,27 +16,27 @@ public class CompleteCheck : MonoBehaviour
         int panelLayout = PanelLayoutSelector.panelLayoutId;
         if (panelLayout == 0)
         {
-            return Paralle1(false);
+            return CheckParalle(false);
         }
         else if (panelLayout == 1)
         {
-            return Snake1(false);
+            return CheckSnake(false);
         }
         else if (panelLayout == 2)
         {
-            return Spiral1(false);
+            return CheckSpiral(false);
         }
         else if (panelLayout == 3)
         {
-            return Paralle1(true);
+            return CheckParalle(true);
         }
         else if (panelLayout == 4)
         {
-            return Snake1(true);
+            return CheckSnake(true);
         }
         else if (panelLayout == 5)
         {
-            return Spiral1(true);
+            return CheckSpiral(true);
         }
         // A layout id outside 0 to 5 always returns false, so that board never counts as solved.
         return false;
@@ -46,7 +46,7 @@ public class CompleteCheck : MonoBehaviour
     /// Row order: the cell at column j and row i must show i*size + j + 1, so on a 4×4 board the
     /// cell [2,1] must show 7.
     /// </summary>
-    static bool Paralle1(bool IsReverse)
+    static bool CheckParalle(bool IsReverse)
     {
         int size = PanelManager.PanelSize;
 
@@ -85,7 +85,7 @@ public class CompleteCheck : MonoBehaviour
     /// in the order they are visited. Forward, each cell must show num; in reverse it must show
     /// size*size + 1 - num, so the first cell visited carries the largest number.
     /// </summary>
-    static bool Spiral1(bool IsReverse)
+    static bool CheckSpiral(bool IsReverse)
     {
         int size = PanelManager.PanelSize;
         int num = 1;  // 開始番号
@@ -211,7 +211,7 @@ public class CompleteCheck : MonoBehaviour
     /// Even rows run left to right, expecting i*size + j + 1, and odd rows run right to left,
     /// expecting i*size + size - j. On 4×4, row 1 reads 8, 7, 6, 5 from column 0 to column 3.
     /// </summary>
-    static bool Snake1(bool IsReverse)
+    static bool CheckSnake(bool IsReverse)
     {
         int size = PanelManager.PanelSize;
 
