@@ -48,10 +48,8 @@ public class Panel : MonoBehaviour
         }
 
         // The target starts at the current position, so a new tile stays still until it is moved.
-        Vector3 movePosition = _cachedTransform.position;
-
         //移動先
-        targetPosition = new Vector3(movePosition.x, movePosition.y, movePosition.z);
+        targetPosition = _cachedTransform.position;
     }
 
     // 更新
@@ -276,26 +274,26 @@ public class Panel : MonoBehaviour
         // slot's row and column, or the slot itself, gets all zeros.
         var size = PanelManager.PanelSize;
         Vector2Int panelsPos= PanelManager.GetPanelsPos(dispID);
-        Vector2Int slider1sPos= PanelManager.GetPanelsPos(size * size);
+        Vector2Int emptyPos= PanelManager.GetPanelsPos(size * size);
 
-        if (panelsPos.x == slider1sPos.x && panelsPos.y > slider1sPos.y)
+        if (panelsPos.x == emptyPos.x && panelsPos.y > emptyPos.y)
         {
-            int sendValue=panelsPos.y-slider1sPos.y;
+            int sendValue=panelsPos.y-emptyPos.y;
             return (0, 1, sendValue);
         }
-        else if (panelsPos.x < slider1sPos.x && panelsPos.y == slider1sPos.y)
+        else if (panelsPos.x < emptyPos.x && panelsPos.y == emptyPos.y)
         {
-            int sendValue=slider1sPos.x-panelsPos.x;
+            int sendValue=emptyPos.x-panelsPos.x;
             return (1, 0, sendValue);
         }
-        else if (panelsPos.x == slider1sPos.x && panelsPos.y < slider1sPos.y)
+        else if (panelsPos.x == emptyPos.x && panelsPos.y < emptyPos.y)
         {
-            int sendValue=slider1sPos.y-panelsPos.y;
+            int sendValue=emptyPos.y-panelsPos.y;
             return (0, -1, -sendValue);
         }
-        else if (panelsPos.x > slider1sPos.x && panelsPos.y == slider1sPos.y)
+        else if (panelsPos.x > emptyPos.x && panelsPos.y == emptyPos.y)
         {
-            int sendValue=panelsPos.x-slider1sPos.x;
+            int sendValue=panelsPos.x-emptyPos.x;
             return (-1, 0, -sendValue);
         }
         else
