@@ -60,19 +60,19 @@ internal static class PanelManager
         PanelSize = panelSize;   // パネル数を設定
 
         // The base is drawn at BaseSize * 1.01, which is 6.06 with the default BaseSize of 6.
-        float X = 1.01f;
+        float baseScaleRate = 1.01f;
 
         // ベースパネルのサイズを設定
         if (BasePanel != null)
         {
-            BasePanel.transform.localScale = new Vector3(BaseSize * X, BaseSize * X, 0f);
+            BasePanel.transform.localScale = new Vector3(BaseSize * baseScaleRate, BaseSize * baseScaleRate, 0f);
         }
 
         // Each tile is scaled to 0.95 / PanelSize, for example 0.2375 on a 4 by 4 board.
-        float Y = 0.95f;
+        float panelScaleRate = 0.95f;
 
         // パネルサイズをパネル数に合わせて設定
-        PSize = (1f / PanelSize) * Y;
+        PSize = (1f / PanelSize) * panelScaleRate;
 
         // パネルを盤面に配置するため、座標をシフトする値
         ShiftPosX = -((BaseSize / PanelSize) / 2f) * (PanelSize - 1);
@@ -178,20 +178,20 @@ internal static class PanelManager
                     Vector3 setPos = new Vector3(x * setSize + ShiftPosX, -y * setSize + ShiftPosY, 0f);
 
                     // 数字のパネルを作る
-                    GameObject NumPanel1 = Object.Instantiate(NumPanel, setPos, Quaternion.identity, BasePanel.transform);    // パネル（数字が書かれた部分）のインスタンスを作る
+                    GameObject numPanelClone = Object.Instantiate(NumPanel, setPos, Quaternion.identity, BasePanel.transform);    // パネル（数字が書かれた部分）のインスタンスを作る
                     // PSize comes from Initialize, which must already have run for the current
                     // PanelSize.
-                    NumPanel1.transform.localScale = new Vector3(PSize, PSize, 0f);         // スケールを設定する
-                    var spr = NumPanel1.GetComponent<SpriteRenderer>();
+                    numPanelClone.transform.localScale = new Vector3(PSize, PSize, 0f);         // スケールを設定する
+                    var spr = numPanelClone.GetComponent<SpriteRenderer>();
                     if (spr != null)
                     {
                         spr.color = ColorManager.GetColor(); // 暗黙的に Color へ変換
                     }
-                    NumPanel1.name = num.ToString();    // パネルをゲームオブジェクトの名前検索で特定できるように表示する数字を名前に設定する
+                    numPanelClone.name = num.ToString();    // パネルをゲームオブジェクトの名前検索で特定できるように表示する数字を名前に設定する
 
                     // A clone without a PanelTextID child holding a TextMeshPro shows no number,
                     // but it is still placed and stored.
-                    Transform t = NumPanel1.transform.Find("PanelTextID");
+                    Transform t = numPanelClone.transform.Find("PanelTextID");
                     if (t != null)
                     {
                         TextMeshPro tmpro = t.GetComponent<TextMeshPro>();
@@ -201,13 +201,13 @@ internal static class PanelManager
                         }
                     }
                     // dispID を設定
-                    var panelComp = NumPanel1.GetComponent<Panel>();
+                    var panelComp = numPanelClone.GetComponent<Panel>();
                     if (panelComp != null)
                     {
                         panelComp.dispID = num;
                     }
 
-                    ArrPanels[x, y] = NumPanel1;
+                    ArrPanels[x, y] = numPanelClone;
                 }
             }
         }
@@ -228,11 +228,11 @@ internal static class PanelManager
         GameManager.elapsedTime = 0f;       // 経過時間を初期化
 
         // 入れ替える回数
-        int arrRateSize = PanelSize * 300;
+        int shuffleCount = PanelSize * 300;
 
         // The empty cell makes PanelSize * 300 moves (1200 on a 4 by 4 board), so the result can
         // always be slid back to the layout CreatePanelInfo built.
-        for (int i = 0; i < arrRateSize; i++)
+        for (int i = 0; i < shuffleCount; i++)
         {
             // 空きのパネルの現在位置を取得する
             Vector2Int nowPos = GetPanelinfoPos(PanelSize * PanelSize);
