@@ -16,7 +16,7 @@ public class LogOutPanel : MonoBehaviour
 	{
 		// ボタン
 		ButtonOK.onClick.AddListener(ButtonOK_Click);
-		ButtonCancel.onClick.AddListener(ButtonOK_Cancel);
+		ButtonCancel.onClick.AddListener(ButtonCancel_Click);
 	}
 
 	/// <summary>
@@ -33,7 +33,7 @@ public class LogOutPanel : MonoBehaviour
 		}
 		if (ButtonCancel != null)
 		{
-			ButtonCancel.onClick.RemoveListener(ButtonOK_Cancel);
+			ButtonCancel.onClick.RemoveListener(ButtonCancel_Click);
 		}
 		ButtonOK = null;
 		ButtonCancel = null;
@@ -59,7 +59,7 @@ public class LogOutPanel : MonoBehaviour
 	/// <summary>
 	/// キャンセルボタン押下
 	/// </summary>
-	public void ButtonOK_Cancel()
+	public void ButtonCancel_Click()
 	{
 		ObjectLerpOpen.LeapOpen(gameObject, false);
 		CommonData.IsDispUI = false;            // タイトル文字表示中・トップUI表示中フラグ初期化
