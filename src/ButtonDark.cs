@@ -5,7 +5,6 @@
  * rebuilt. Start copies the sprites and this button object into static fields so the static
  * methods can reach them, and OnDestroy clears those fields.
  */
-using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -37,13 +36,13 @@ public class ButtonDark : MonoBehaviour
     /// <summary>
     /// 入れ替える色を宣言
     /// </summary>
-    static Color32 colorWhite = new Color32(Convert.ToByte(250), Convert.ToByte(250), Convert.ToByte(250), Convert.ToByte(255));
+    static Color32 colorWhite = new Color32(250, 250, 250, 255);
     /// <summary>
     /// Dark mode uses RGB 60 for the background and button and light mode uses RGB 250, while tile
     /// numbers use 210 in dark mode and 250 in light mode.
     /// </summary>
-    static Color32 colorBlack = new Color32(Convert.ToByte(60), Convert.ToByte(60), Convert.ToByte(60), Convert.ToByte(255));
-    static Color32 colorBlackChar = new Color32(Convert.ToByte(210), Convert.ToByte(210), Convert.ToByte(210), Convert.ToByte(255));
+    static Color32 colorBlack = new Color32(60, 60, 60, 255);
+    static Color32 colorBlackChar = new Color32(210, 210, 210, 255);
 
     // 入れ替える期間
     float duration = 1f;
