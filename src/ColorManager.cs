@@ -39,10 +39,9 @@ public class ColorManager
     /// </summary>
     Color32 ConvHtmlColor(string htmlColor)
     {
-        Color b;
-        ColorUtility.TryParseHtmlString(htmlColor, out b);
-        Color32 _color = b;
-        return _color;
+        Color color;
+        ColorUtility.TryParseHtmlString(htmlColor, out color);
+        return color;
     }
 
     internal static Color32 GetColor()
