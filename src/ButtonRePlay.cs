@@ -9,7 +9,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
-using static ButtonRePlay;
 using static CommonData;
 
 public class ButtonRePlay : MonoBehaviour
@@ -105,9 +104,6 @@ public class ButtonRePlay : MonoBehaviour
 
         // クリックしたゲームオブジェクトのパネルを取得する
         GameObject clickedObject = GameManager.arrPanels[stepLog.point.x, stepLog.point.y];
-
-        // パネルのIDを取得する
-        int dispId = clickedObject.GetComponent<Panel>().dispID;
 
         // 移動ロック状態はスキップする
         if (!CommonData.IsMoveLock)
