@@ -44,9 +44,8 @@ public class CompletePanelAnimation : MonoBehaviour
         if (GameManager.gameStatus == GameManager.GameStatus.Complete)
         {
             // アニメーターを取得する
-            GameObject obj = gameObject;
             // The Animator must sit on this same object.
-            Animator animator = obj.GetComponent<Animator>();
+            Animator animator = gameObject.GetComponent<Animator>();
             //# アニメーターのAnimationの項目からアニメーションクリップへの参照を代入する
             animator.Play(CompletePanel.name);
             SoundManager.PlaySound(SoundManager.Sound_Complete);
