@@ -299,12 +299,10 @@ internal static class PanelManager
     // パネルの情報を取得して返す
     internal static Vector2Int GetPanelinfoPos(int dispId)
     {
-        int arrRange = PanelSize;
-
         // パネル配列内ループ
-        for (int y = 0; y < arrRange; y++)
+        for (int y = 0; y < PanelSize; y++)
         {
-            for (int x = 0; x < arrRange; x++)
+            for (int x = 0; x < PanelSize; x++)
             {
                 if (ArrPanelinfo[x, y] == dispId)
                 {
@@ -320,15 +318,13 @@ internal static class PanelManager
     // ２Dゲームオブジェクトのパネルの情報を取得して返す
     internal static Vector2Int GetPanelsPos(int dispId)
     {
-        int arrRange = PanelSize;
-
         // pos remembers the last null cell met in row-by-row order. It is returned when no tile
         // has the requested dispID, and stays (0, 0) if there is no null cell.
         Vector2Int pos = new Vector2Int();
         // パネル配列内ループ
-        for (int y = 0; y < arrRange; y++)
+        for (int y = 0; y < PanelSize; y++)
         {
-            for (int x = 0; x < arrRange; x++)
+            for (int x = 0; x < PanelSize; x++)
             {
                 if (ArrPanels[x, y] == null)
                 {
